@@ -1,0 +1,19 @@
+namespace com.daltenor.artes.ihap.http
+{
+	using System.Net.Security;
+	using System.Security.Cryptography.X509Certificates;
+	using ServicePointManager = System.Net.ServicePointManager;
+
+	internal class CertificateValidation
+	{
+
+	  /// <summary>
+	  /// Before call this method, be aware that all https connection will be accepted!
+	  /// </summary>
+	  public static void activateValidation()
+	  {
+		ServicePointManager.ServerCertificateValidationCallback += (object sender, X509Certificate certificate, X509Chain chain, SslPolicyErrors sslPolicyErrors) => true;
+	  }
+	}
+
+}
