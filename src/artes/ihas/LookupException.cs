@@ -1,4 +1,5 @@
 using System;
+using com.daltenor.artes.ihap;
 
 namespace com.daltenor.artes.ihas
 {

@@ -43,6 +43,11 @@ namespace com.daltenor.artes.ihap.nodes
 		return hostnameURL;
 	  }
 
+	  public virtual void setHostnameURL(bool hostnameURL)
+	  {
+		this.hostnameURL = hostnameURL;
+	  }
+
 	  /// <summary>
 	  /// Applies the new url as the current active cluster node url.
 	  /// </summary>

@@ -78,8 +78,8 @@ namespace com.daltenor.artes.ihap.serialize
         /// <returns>bool</returns>
         protected internal override bool useFields(Type actClass)
         {
-            // Only types whose namespace starts with "System" use field mapping; a type with no
-            // namespace would throw here.
+            // Types whose namespace starts with "System" are core classes whose state is written
+            // above, so the field walk stops there; a type with no namespace would throw here.
             return actClass != null && actClass.Namespace.StartsWith("System");
         }
     }
