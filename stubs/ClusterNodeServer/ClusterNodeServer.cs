@@ -82,16 +82,18 @@ namespace com.daltenor.stubs
         {
             while (true)
             {
-                HttpListenerContext context;
                 try
                 {
-                    context = listener.GetContext();
+                    answer(listener.GetContext(), port);
                 }
                 catch (Exception)
                 {
-                    return; // stopped
+                    // the listener was stopped, or the client went away
+                    if (!listener.IsListening)
+                    {
+                        return;
+                    }
                 }
-                answer(context, port);
             }
         }
 
