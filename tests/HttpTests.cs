@@ -24,7 +24,7 @@ namespace com.daltenor.tests
         [Fact]
         public void GetRequestReturnsTheBody()
         {
-            int port = Settings.freePort();
+            int port = Settings.freePorts(1)[0];
             ClusterNodeServer server = new ClusterNodeServer("alpha", new[] { new[] { port } });
             server.start();
             try
@@ -41,7 +41,7 @@ namespace com.daltenor.tests
         [Fact]
         public void AnotherRequestNumberRaisesCommunicationException()
         {
-            int port = Settings.freePort();
+            int port = Settings.freePorts(1)[0];
             HttpListener listener = new HttpListener();
             listener.Prefixes.Add("http://127.0.0.1:" + port + "/");
             listener.Start();
@@ -98,8 +98,9 @@ namespace com.daltenor.tests
         [Fact]
         public void LocatorFindsTheNodesAndWritesTheNodesFile()
         {
-            int port = Settings.freePort();
-            ClusterNodeServer server = new ClusterNodeServer("alpha", new[] { new[] { port }, new[] { Settings.freePort() } });
+            int[] ports = Settings.freePorts(2);
+            int port = ports[0];
+            ClusterNodeServer server = new ClusterNodeServer("alpha", new[] { new[] { ports[0] }, new[] { ports[1] } });
             server.start();
             try
             {
@@ -121,7 +122,7 @@ namespace com.daltenor.tests
         [Fact]
         public void NodesOfAnotherClusterAreDropped()
         {
-            int port = Settings.freePort();
+            int port = Settings.freePorts(1)[0];
             ClusterNodeServer alpha = new ClusterNodeServer("alpha", new[] { new[] { port } });
             ClusterNodeServer beta = new ClusterNodeServer("beta", new[] { new[] { port } });
             alpha.start();
@@ -151,10 +152,10 @@ namespace com.daltenor.tests
         [Fact]
         public void ListIsRestoredFromTheNodesFile()
         {
-            List<ClusterNode> saved = new List<ClusterNode> { new ClusterNode("alpha", "127.0.0.1", new List<ListenEndpoint> { new ListenEndpoint("127.0.0.1", 8, Settings.freePort(), false) }, "/artes", 5, 0) };
+            List<ClusterNode> saved = new List<ClusterNode> { new ClusterNode("alpha", "127.0.0.1", new List<ListenEndpoint> { new ListenEndpoint("127.0.0.1", 8, Settings.freePorts(1)[0], false) }, "/artes", 5, 0) };
             File.WriteAllText(nodesFile, new NodeListFormat().format(saved, "alpha"));
 
-            using (new Settings(ArtesPropertyNames.PROP_ARTES_CLUSTER_NODES, nodesUrl(Settings.freePort())))
+            using (new Settings(ArtesPropertyNames.PROP_ARTES_CLUSTER_NODES, nodesUrl(Settings.freePorts(1)[0])))
             {
                 ClusterNodesManager manager = new ClusterNodesManager(new LocalNodesFile(nodesFile));
 
@@ -167,26 +168,25 @@ namespace com.daltenor.tests
         [Fact]
         public void ManagementRunMovesANodeToAUrlThatAnswers()
         {
-            int first = Settings.freePort();
-            int second = Settings.freePort();
-            ClusterNodeServer server = new ClusterNodeServer("alpha", new[] { new[] { Math.Min(first, second), Math.Max(first, second) } });
+            int[] ports = Settings.freePorts(2);
+            ClusterNodeServer server = new ClusterNodeServer("alpha", new[] { ports });
             server.start();
             try
             {
-                using (new Settings(ArtesPropertyNames.PROP_ARTES_CLUSTER_NODES, nodesUrl(Math.Min(first, second))))
+                using (new Settings(ArtesPropertyNames.PROP_ARTES_CLUSTER_NODES, nodesUrl(ports[0])))
                 {
                     ClusterNodesManager manager = new ClusterNodesManager(new LocalNodesFile(nodesFile));
                     RemoteClusterList list = manager.getClusterList();
-                    Assert.Equal(Math.Min(first, second), list.getClusterNodesAsList()[0].getCurrentUrl().Port);
+                    Assert.Equal(ports[0], list.getClusterNodesAsList()[0].getCurrentUrl().Port);
 
-                    server.stopPort(Math.Min(first, second));
+                    server.stopPort(ports[0]);
                     manager.execute(null);
 
-                    for (int i = 0; i < 100 && list.getClusterNodesAsList()[0].getCurrentUrl().Port != Math.Max(first, second); i++)
+                    for (int i = 0; i < 100 && list.getClusterNodesAsList()[0].getCurrentUrl().Port != ports[1]; i++)
                     {
                         Thread.Sleep(100);
                     }
-                    Assert.Equal(Math.Max(first, second), list.getClusterNodesAsList()[0].getCurrentUrl().Port);
+                    Assert.Equal(ports[1], list.getClusterNodesAsList()[0].getCurrentUrl().Port);
                 }
             }
             finally

@@ -33,13 +33,25 @@ namespace com.daltenor.tests
             }
         }
 
-        public static int freePort()
+        /// <summary>
+        /// Distinct free ports of this machine, in ascending order.
+        /// </summary>
+        public static int[] freePorts(int count)
         {
-            TcpListener listener = new TcpListener(IPAddress.Loopback, 0);
-            listener.Start();
-            int port = ((IPEndPoint)listener.LocalEndpoint).Port;
-            listener.Stop();
-            return port;
+            TcpListener[] listeners = new TcpListener[count];
+            int[] ports = new int[count];
+            for (int i = 0; i < count; i++)
+            {
+                listeners[i] = new TcpListener(IPAddress.Loopback, 0);
+                listeners[i].Start();
+                ports[i] = ((IPEndPoint)listeners[i].LocalEndpoint).Port;
+            }
+            foreach (TcpListener listener in listeners)
+            {
+                listener.Stop();
+            }
+            Array.Sort(ports);
+            return ports;
         }
     }
 }
