@@ -99,12 +99,11 @@ namespace com.daltenor.tests
         public void LocatorFindsTheNodesAndWritesTheNodesFile()
         {
             int[] ports = Settings.freePorts(2);
-            int port = ports[0];
             ClusterNodeServer server = new ClusterNodeServer("alpha", new[] { new[] { ports[0] }, new[] { ports[1] } });
             server.start();
             try
             {
-                using (new Settings(ArtesPropertyNames.PROP_ARTES_CLUSTER_NODES, nodesUrl(port), ArtesPropertyNames.PROP_ARTES_LOCATOR_NODESFILE, nodesFile, ArtesPropertyNames.PROP_ARTES_LOCATOR_INTERVAL, "3600"))
+                using (new Settings(ArtesPropertyNames.PROP_ARTES_CLUSTER_NODES, nodesUrl(ports[0]), ArtesPropertyNames.PROP_ARTES_LOCATOR_NODESFILE, nodesFile, ArtesPropertyNames.PROP_ARTES_LOCATOR_INTERVAL, "3600"))
                 {
                     Assert.IsType<HttpLocator>(LocatorFactory.getLocator());
                 }
