@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Net;
+using System.Net.Security;
 using System.Threading;
 using com.daltenor.artes.ihap;
 using com.daltenor.artes.ihap.http;
@@ -77,6 +78,8 @@ namespace com.daltenor.tests
             ServicePointManager.ServerCertificateValidationCallback = null;
             new HttpConnectionMgr();
             Assert.NotNull(ServicePointManager.ServerCertificateValidationCallback);
+            Assert.True(ServicePointManager.ServerCertificateValidationCallback(null, null, null, SslPolicyErrors.None));
+            Assert.False(ServicePointManager.ServerCertificateValidationCallback(null, null, null, SslPolicyErrors.RemoteCertificateChainErrors));
 #pragma warning restore SYSLIB0014
         }
     }

@@ -47,6 +47,8 @@ namespace com.daltenor.tests
             ClusterNode a = new ClusterNode("alpha", "host", null, "setup", "/opt/i1", "/artes", null, 0);
 
             Assert.NotEqual(0, a.getNodeId());
+            // the same in every process
+            Assert.Equal(-338565602, a.getNodeId());
             Assert.Equal(a.getNodeId(), new ClusterNode("alpha", "host", null, "setup", "/opt/i1", "/artes", null, 0).getNodeId());
             Assert.NotEqual(a.getNodeId(), new ClusterNode("alpha", "host", null, "setup", "/opt/i2", "/artes", null, 0).getNodeId());
         }
@@ -66,6 +68,7 @@ namespace com.daltenor.tests
         [InlineData("fe80::1%eth0", false, true)]
         [InlineData("1.2.3", false, false)]
         [InlineData("1.2.3.256", false, false)]
+        [InlineData("1.2.3.99999999999", false, false)]
         [InlineData("1:2:3:4:5:6:7", false, false)]
         [InlineData("1::2::3", false, false)]
         [InlineData("fe80::1%", false, false)]

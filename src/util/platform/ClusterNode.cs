@@ -89,7 +89,12 @@ namespace com.daltenor.util.platform
 		  nodeIdBuilder.Append(platformInstanceDir);
 		  nodeIdBuilder.Append("|"); // using | instead of / because of a shorter URI representation
 		  nodeIdBuilder.Append(context);
-		  int hashCode = nodeIdBuilder.ToString().GetHashCode();
+		  // string.GetHashCode differs from process to process, so the hash is computed here
+		  int hashCode = 0;
+		  foreach (char c in nodeIdBuilder.ToString())
+		  {
+			hashCode = unchecked(31 * hashCode + c);
+		  }
 		  this.nodeId = (hashCode == 0) ? 1 : hashCode;
 		}
 		this.load = load;

@@ -55,7 +55,7 @@ namespace com.daltenor.util.platform
                 for (int i = 0; i < INADDR4SZ; i++)
                 {
                     // Int32.Parse tolerates surrounding spaces and a sign, so " 1" is accepted;
-                    // overflow of a part is not caught.
+                    // a part too large for Int32 makes the text invalid.
                     val = Int32.Parse(s[i]);
                     if (val < 0 || val > 255)
                     {
@@ -65,6 +65,10 @@ namespace com.daltenor.util.platform
                 }
             }
             catch (FormatException)
+            {
+                return null;
+            }
+            catch (OverflowException)
             {
                 return null;
             }

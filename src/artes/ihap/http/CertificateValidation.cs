@@ -8,11 +8,11 @@ namespace com.daltenor.artes.ihap.http
 	{
 
 	  /// <summary>
-	  /// Before call this method, be aware that all https connection will be accepted!
+	  /// Only https connections whose server certificate passes the standard checks will be accepted.
 	  /// </summary>
 	  public static void activateValidation()
 	  {
-		ServicePointManager.ServerCertificateValidationCallback += (object sender, X509Certificate certificate, X509Chain chain, SslPolicyErrors sslPolicyErrors) => true;
+		ServicePointManager.ServerCertificateValidationCallback += (object sender, X509Certificate certificate, X509Chain chain, SslPolicyErrors sslPolicyErrors) => sslPolicyErrors == SslPolicyErrors.None;
 	  }
 	}
 
