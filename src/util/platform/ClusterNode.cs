@@ -126,7 +126,10 @@ namespace com.daltenor.util.platform
 	  /// <returns> the list of ListenEndpoints </returns>
 	  public IList<ListenEndpoint> getListenEndpoints()
 	  {
-		return endpoints;
+		lock (syncObj)
+		{
+		  return new List<ListenEndpoint>(endpoints);
+		}
 	  }
 
 	  public void setListenEndpoints(IList<ListenEndpoint> newEndpoints)

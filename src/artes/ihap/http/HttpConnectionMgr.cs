@@ -280,6 +280,7 @@ namespace com.daltenor.artes.ihap.http
 
       if (httpWebResponse.StatusCode.Equals(HttpStatusCode.OK)) {
         if ((responseRequestNr == null || responseRequestNr.Length == 0) || (!responseRequestNr.Equals(nextRequestNr))) {
+          httpWebResponse.Close();
           throw new CommunicationException("Http request to " + serviceUrl + " failed. Server response clashes client request! Repeated request number from server is differing: " + "Client=" + nextRequestNr + ", Server=" + responseRequestNr + ". Please ensure, that there is no http caching active on this network! dalteNor.MES.Suite can't work properly with http caching!");
         }
       }

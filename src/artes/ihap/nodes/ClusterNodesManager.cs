@@ -276,6 +276,7 @@ namespace com.daltenor.artes.ihap.nodes
 			}
 			else
 			{
+				updateThread.isRunning = true;
 				new Thread(new ThreadStart(updateThread.Run)) { Name = "UpdateNodesList" }.Start();
 			}
 		  }

@@ -87,7 +87,8 @@ namespace com.daltenor.artes.imon.jmx
 							break;
 
 						case 10:
-							if (os.Version.Revision.ToString() == "2222A")
+							// the high word of a 9x build number repeats the version, so only the low word counts
+							if ((os.Version.Build & 0xFFFF) == 2222)
 								osName = "Windows 98 Second Edition";
 							else
 								osName = "Windows 98";
@@ -352,9 +353,9 @@ namespace com.daltenor.artes.imon.jmx
 
 		public String detectCpuArchitecture()
 		{
-			// Starts as null, so a failed query or parse returns null, while an unrecognised code
-			// returns "unknown".
-			String cpuArchitectureTmp = null;
+			// Starts as "unknown", so a failed query or parse and an unrecognised code both return
+			// "unknown".
+			String cpuArchitectureTmp = "unknown";
 
 			try
 			{
