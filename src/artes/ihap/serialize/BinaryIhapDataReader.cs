@@ -197,9 +197,9 @@ namespace com.daltenor.artes.ihap.serialize
         /// <summary>
         /// Numbers the object in the order it is read, as the writer numbered it.
         /// </summary>
-        public void addRef(object object_Renamed)
+        public void addRef(object value)
         {
-            refs.Add(object_Renamed);
+            refs.Add(value);
         }
     }
 }

@@ -32,5 +32,5 @@ public interface IhapDataReader {
     /// <summary>
     /// Registers an object so later back-references in the stream can resolve to it.
     /// </summary>
-    void addRef(object object_Renamed);
+    void addRef(object value);
 }

@@ -22,7 +22,7 @@ namespace com.daltenor.artes.ihap.serialize
         {
             // Type code that identifies a map in the stream; the reader must expect the same
             // value.
-            output.write(23);
+            output.write(BinaryProtocolMapping.CODE_MAP);
         }
 
         /// <summary>
