@@ -36,9 +36,9 @@ namespace com.daltenor.util.management
             object results = getMethod.Invoke(searcher, new object[] { });
             // Get the type of the ManagementObjectCollection object
             // returned from the above call
-            Type collection = results.GetType();
-            // Get the Item method from ManagementObjectCollection
-            enumerator = (IEnumerator)collection.GetMethod("GetEnumerator").Invoke(results, new Object[0]);
+            Type collectionType = results.GetType();
+            // Get the enumerator of the ManagementObjectCollection
+            enumerator = (IEnumerator)collectionType.GetMethod("GetEnumerator").Invoke(results, new Object[0]);
             return enumerator;
         }
 
@@ -48,7 +48,7 @@ namespace com.daltenor.util.management
         /// <param name="queryText">Tthe query for c# called WQL to get information about this system. Now we only use Select * From Win32_OperatingSystem </param>
         /// <param name="valueName">Several Properties can be found at http://msdn.microsoft.com/en-us/library/windows/desktop/aa394239.aspx </param>
         /// <returns>the value as string</returns>
-        public static String getManagmentQueryValue(String queryText, String valueName)
+        public static String getManagementQueryValue(String queryText, String valueName)
         {
             IEnumerator enumerator = getManagementQuery(queryText);
             // Takes only the first result; an empty result makes Current throw.
@@ -61,8 +61,8 @@ namespace com.daltenor.util.management
             PropertyInfo propInfo = itemType.GetProperty("Item");
             // Item is the indexed property, so the value name is passed as the index argument; a
             // null value would throw on ToString.
-            object argList = propInfo.GetValue(item, new object[] { valueName });
-            return argList.ToString();
+            object value = propInfo.GetValue(item, new object[] { valueName });
+            return value.ToString();
         }
 
         /*****************************
@@ -72,10 +72,10 @@ namespace com.daltenor.util.management
          * ***************************/
         public static Assembly getAssemblyWithPartialName(String name)
         {
-            Type assembly = typeof(Assembly);
+            Type assemblyType = typeof(Assembly);
             // Looked up by reflection and invoked by name; a missing method raises a plain
             // Exception.
-            MethodInfo mi = assembly.GetMethod("LoadWithPartialName", new Type[] { typeof(String) });
+            MethodInfo mi = assemblyType.GetMethod("LoadWithPartialName", new Type[] { typeof(String) });
             if (mi == null)
                 throw new Exception();
 

@@ -178,7 +178,7 @@ namespace com.daltenor.artes.imon.jmx
 
 			try
 			{
-				String val = ManagementReflectionHelper.getManagmentQueryValue("SELECT * FROM CIM_OperatingSystem", "FreePhysicalMemory");
+				String val = ManagementReflectionHelper.getManagementQueryValue("SELECT * FROM CIM_OperatingSystem", "FreePhysicalMemory");
 				// FreePhysicalMemory is in kilobytes and totalPhysMem is in bytes. For example,
 				// 8,589,934,592 total minus 2,097,152 KB × 1024 gives 6,442,450,944 used.
 				usedPhysMem = getTotalPhysMem() - (Int64.Parse(val) * 1024);
@@ -196,7 +196,7 @@ namespace com.daltenor.artes.imon.jmx
 
 			try
 			{
-				String val = ManagementReflectionHelper.getManagmentQueryValue("SELECT * FROM Win32_PageFileUsage", "AllocatedBaseSize");
+				String val = ManagementReflectionHelper.getManagementQueryValue("SELECT * FROM Win32_PageFileUsage", "AllocatedBaseSize");
 				// AllocatedBaseSize is in megabytes. For example, 4096 × 1024 × 1024 gives
 				// 4,294,967,296 bytes.
 				totalSwapSpace = Int64.Parse(val) * 1024 * 1024;
@@ -214,7 +214,7 @@ namespace com.daltenor.artes.imon.jmx
 
 			try
 			{
-				String val = ManagementReflectionHelper.getManagmentQueryValue("SELECT * FROM Win32_PageFileUsage", "CurrentUsage");
+				String val = ManagementReflectionHelper.getManagementQueryValue("SELECT * FROM Win32_PageFileUsage", "CurrentUsage");
 				usedSwapSpace = Int64.Parse(val) * 1024 * 1024;
 			}
 			catch (Exception)
@@ -267,19 +267,19 @@ namespace com.daltenor.artes.imon.jmx
 
 				// Each WMI property is read through the "Item" indexer by reflection and parsed
 				// from its string form.
-				int val1 = Int32.Parse(itemPropInfo.GetValue(disk, new Object[] { "DriveType" }).ToString());
-				String val2 = itemPropInfo.GetValue(disk, new Object[] { "Name" }).ToString();
+				int driveType = Int32.Parse(itemPropInfo.GetValue(disk, new Object[] { "DriveType" }).ToString());
+				String volumeName = itemPropInfo.GetValue(disk, new Object[] { "Name" }).ToString();
 
 				Int64 total, free;
 
 				// Only DriveType 3, the local fixed disks, gets a row. Used space is Size minus
 				// FreeSpace, for example 500,000,000,000 − 120,000,000,000 = 380,000,000,000.
-				if (val1 == 3)
+				if (driveType == 3)
 				{
 					total = Int64.Parse(itemPropInfo.GetValue(disk, new Object[] { "Size" }).ToString());
 					free = Int64.Parse(itemPropInfo.GetValue(disk, new Object[] { "FreeSpace" }).ToString());
 
-					Object[] itemValues = new Object[] { val2, total, (total - free) };
+					Object[] itemValues = new Object[] { volumeName, total, (total - free) };
 					
 					// Create a row to be added into the table.
 					CompositeData volume = new CompositeDataSupport(rowType, itemNames, itemValues);
@@ -359,7 +359,7 @@ namespace com.daltenor.artes.imon.jmx
 
 			try
 			{
-				String val = ManagementReflectionHelper.getManagmentQueryValue("SELECT * FROM Win32_Processor", "Architecture");
+				String val = ManagementReflectionHelper.getManagementQueryValue("SELECT * FROM Win32_Processor", "Architecture");
 				int cpuCode = Int32.Parse(val);
 
 				switch (cpuCode)
@@ -400,7 +400,7 @@ namespace com.daltenor.artes.imon.jmx
 
 			try
 			{
-				String val = ManagementReflectionHelper.getManagmentQueryValue("SELECT * FROM CIM_OperatingSystem", "TotalVisibleMemorySize");
+				String val = ManagementReflectionHelper.getManagementQueryValue("SELECT * FROM CIM_OperatingSystem", "TotalVisibleMemorySize");
 				// TotalVisibleMemorySize is in kilobytes. For example, 8,388,608 × 1024 gives
 				// 8,589,934,592 bytes.
 				totalPhysMemTmp = Int64.Parse(val) * 1024;
@@ -476,9 +476,9 @@ namespace com.daltenor.artes.imon.jmx
 						Object[] itemValues = new Object[] { address, name, sb.ToString(), subNetMask == null ? "" : subNetMask.ToString() };
 						
 						// Create a row to be added into the table.
-						CompositeData volume = new CompositeDataSupport(rowType, itemNames, itemValues);
+						CompositeData interfaceRow = new CompositeDataSupport(rowType, itemNames, itemValues);
 						// Add the row into the table.
-						networkInterfacesTmp.put(volume);
+						networkInterfacesTmp.put(interfaceRow);
 					}
 				}
 			}
