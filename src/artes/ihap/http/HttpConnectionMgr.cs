@@ -220,9 +220,9 @@ namespace com.daltenor.artes.ihap.http
       } else {
         httpWebRequest.Proxy = GlobalProxySelection.GetEmptyWebProxy();
       }
-      // The 30-second read/write timeout is fixed here, apart from the Timeout that doGetRequest
-      // may set.
-      httpWebRequest.ReadWriteTimeout = 30000;
+      // The default socket timeout is fixed here as the read/write timeout, apart from the Timeout
+      // that doGetRequest may set.
+      httpWebRequest.ReadWriteTimeout = IHttpConstants.DEFAULT_SO_TIMEOUT;
 
       String serviceUrl = httpWebRequest.RequestUri.ToString();
       
@@ -233,9 +233,7 @@ namespace com.daltenor.artes.ihap.http
       String nextRequestNr = getNextRequestNr();
       
 
-#pragma warning disable 219
       Stream streamToWrite = null;
-#pragma warning restore 219
       // The number is taken before sending, so every call uses one, even a call that fails.
       httpWebRequest.Headers.Add(IHttpConstants.HTTP_HEADER_NAME_REQUEST_NR + ":" + nextRequestNr);
 
@@ -260,8 +258,7 @@ namespace com.daltenor.artes.ihap.http
         
         httpWebResponse = (HttpWebResponse)httpWebRequest.GetResponse();
       } catch (WebException ex) {
-        WebException exception = (WebException) ex;
-        throw exception;
+        throw ex;
       } finally {
         if (streamToWrite != null) {
           streamToWrite.Close();
@@ -269,14 +266,10 @@ namespace com.daltenor.artes.ihap.http
       }
 
       // check if request number is different
-      String responseRequestNr = null;
       // For 200 responses, a missing, empty or different echoed number throws
       // CommunicationException, since a cached or crossed response carries another number. For
       // example, Client=42 and Server=41 fail. Other statuses are returned unchecked.
-      String responseRequestNrTmp = httpWebResponse.Headers[IHttpConstants.HTTP_HEADER_NAME_REQUEST_NR];
-      if (responseRequestNrTmp != null) {
-        responseRequestNr = responseRequestNrTmp;
-      }
+      String responseRequestNr = httpWebResponse.Headers[IHttpConstants.HTTP_HEADER_NAME_REQUEST_NR];
 
       if (httpWebResponse.StatusCode.Equals(HttpStatusCode.OK)) {
         if ((responseRequestNr == null || responseRequestNr.Length == 0) || (!responseRequestNr.Equals(nextRequestNr))) {
@@ -328,7 +321,7 @@ namespace com.daltenor.artes.ihap.http
       if (timeOut >= 0) {
         // timeOut is in seconds, and a negative value keeps the request's default. For example, 5
         // at 1000 ms per second gives 5000.
-        httpWebRequest.Timeout = (int)(timeOut * ArtesSettings.getMillisPerSecond());
+        httpWebRequest.Timeout = timeOut * ArtesSettings.getMillisPerSecond();
       }
 
       // Execute the HTTP GET method
@@ -337,8 +330,7 @@ namespace com.daltenor.artes.ihap.http
       try {
         httpWebResponse = executeMethod(httpWebRequest, null);
         if (httpWebResponse != null && httpWebResponse.StatusCode.Equals(HttpStatusCode.OK)) {
-          Stream stream1 = httpWebResponse.GetResponseStream();
-          instr = new StreamReader(stream1);
+          instr = new StreamReader(httpWebResponse.GetResponseStream());
           String readStr = null;
           // ReadLine drops line breaks, so a body of "a\nb" is returned as "ab".
           while ((readStr = instr.ReadLine()) != null) {
