@@ -1,7 +1,7 @@
 using System;
 
 namespace com.daltenor.artes.imon {
-  /// <summary> Описывает reserved property names
+  /// <summary> Describes the reserved property names
   /// 
   /// </summary>
   internal class IAgentPropertyNames {

@@ -1,5 +1,4 @@
 using System;
-using Integer = System.Int32;
 
 namespace com.daltenor.artes.management;
 

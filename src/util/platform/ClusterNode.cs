@@ -242,7 +242,6 @@ namespace com.daltenor.util.platform
 		{
 
 		  currentPort = -1;
-		  protocol = null;
 		  protocol = secure ? "https" : "http";
 		  foreach (ListenEndpoint endpoint in endpoints)
 		  {

@@ -180,8 +180,7 @@ namespace com.daltenor.util.platform
                 {
                     return -1;
                 }
-                int retVal = 0;
-                retVal = String.CompareOrdinal(o1.getIpAddress(), o2.getIpAddress());
+                int retVal = String.CompareOrdinal(o1.getIpAddress(), o2.getIpAddress());
                 if (retVal == 0)
                 {
                     if (o1.getPort() < o2.getPort())

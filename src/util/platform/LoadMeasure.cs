@@ -8,7 +8,7 @@ namespace com.daltenor.util.platform
 		/// The value is meaningful only together with its balancing type; setValue always replaces
 		/// both together.
 		/// </summary>
-		private double value = (double) 0.0;
+		private double value = 0.0;
 		
 		public LoadMeasure(double value, BalancingType type)
 		{

@@ -1,5 +1,3 @@
-using com.daltenor.artes.imon.statistic;
-
 namespace com.daltenor.artes.imon.statistic.group;
 
 /// <summary>
